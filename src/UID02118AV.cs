@@ -246,9 +246,9 @@ namespace Ixlelin.UserPanel
         AComponent objX;
 				if (objRecord.getValue("CDF_TP_CODE") == "D") {
 					objX = new WebDateBox(); } else
-				if (objRecord.getValue("CDF_CODE") == "L") {
+				if (objRecord.getValue("CDF_TP_CODE") == "L") {
 					objX = new WebCheckBox(); } else
-				if (objRecord.getValue("CDF_CODE") == "N") {
+				if (objRecord.getValue("CDF_TP_CODE") == "N") {
 					objX = new WebFloatBox(); } else {
 					objX = new WebTextBox(); }
 				

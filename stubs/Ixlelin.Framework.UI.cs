@@ -115,8 +115,14 @@ namespace Ixlelin.Framework.UI
     {
         internal override string InputType { get { return "date"; } }
     }
-    public class WebCheckBox : AComponent { }
-    public class WebFloatBox : AComponent { }
+    public class WebCheckBox : AComponent
+    {
+        internal override string InputType { get { return "checkbox"; } }
+    }
+    public class WebFloatBox : AComponent
+    {
+        internal override string InputType { get { return "number"; } }
+    }
 
     public class XForm
     {
@@ -269,7 +275,7 @@ namespace Ixlelin.Framework.UI
         {
             bool Editable = VIEW_STATUS_CODE != "" && c.STATUS_CODE.Split(',').Contains(VIEW_STATUS_CODE);
             return "<tr><th><label for=\"" + E(c.Name) + "\">" + E(c.Caption) + "</label></th><td><input type=\"" + c.InputType + "\" id=\"" + E(c.Name)
-                + "\" name=\"" + E(c.Name) + "\" value=\"" + E(c.Text) + "\"" + (c.Length > 0 ? " maxlength=\"" + c.Length + "\"" : "") + (Editable ? "" : " readonly") + "></td></tr>\n";
+                + "\" name=\"" + E(c.Name) + "\" value=\"" + E(c.Text) + "\"" + (c.Length > 0 ? " maxlength=\"" + c.Length + "\"" : "") + (c is WebFloatBox ? " step=\"any\"" : "") + (Editable ? "" : " readonly") + "></td></tr>\n";
         }
 
         public void Render(HtmlTextWriter objTextWriter)

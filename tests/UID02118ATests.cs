@@ -244,10 +244,13 @@ namespace UID02118A.Tests
         public void CustomFieldsAppearOnTheForm()
         {
             Reset(PROJECTS + "INSERT INTO ZZCDF (UID_CODE, CDF_CODE, CDF_TP_CODE, CDF_NAME01, CDF_LENGTH, STATUS_CODE, ORDINAL) VALUES "
-                + "('UID02118A', 'SITE', 'C', 'Site', 20, 'ADDNEW,UPDATE', 104000), ('UID02118A', 'START', 'D', 'Start date', 10, 'ADDNEW,UPDATE', 105000);");
+                + "('UID02118A', 'SITE', 'C', 'Site', 20, 'ADDNEW,UPDATE', 104000), ('UID02118A', 'START', 'D', 'Start date', 10, 'ADDNEW,UPDATE', 105000), "
+                + "('UID02118A', 'DONE', 'L', 'Done', 1, 'ADDNEW,UPDATE', 106000), ('UID02118A', 'BUDGET', 'N', 'Budget', 12, 'ADDNEW,UPDATE', 107000);");
             string Html = Open();
             Assert.Contains(">Site</label></th><td><input type=\"text\" id=\"Txt_CDF_SITE\"", Html);
             Assert.Contains(">Start date</label></th><td><input type=\"date\" id=\"Txt_CDF_START\"", Html);
+            Assert.Contains(">Done</label></th><td><input type=\"checkbox\" id=\"Txt_CDF_DONE\"", Html);
+            Assert.Contains(">Budget</label></th><td><input type=\"number\" id=\"Txt_CDF_BUDGET\"", Html);
         }
 
         private static UID02118AE Search(string ZZLiveBlock, string LOGON_ID, params string[] Filters)
@@ -274,7 +277,7 @@ namespace UID02118A.Tests
             Key.Split();
             Assert.Equal("P003", Key["PROJ_NO"]);
 
-            Assert.Equal(10, Search("LB-ADMIN", "ADMIN").Wxf.Rows.Count);
+            Assert.Equal(12, Search("LB-ADMIN", "ADMIN").Wxf.Rows.Count);
             Assert.Equal("UID02118A: NotAccessRight", Search("LB-NOBODY", "NOBODY").Exceptions.Select(x => x.Name + ": " + x.Logistic).Single());
         }
     }

@@ -132,7 +132,7 @@ namespace Ixlelin.UserPanel
 
             QueryRows q = new QueryRows(Trans);
             q.CommandText = objZZQLite.SQLStatement;
-            q.Top = 10;
+            q.Top = objZZSQLStatement.Restrict;
             q.Open();
 
             Wxf x = new Wxf();

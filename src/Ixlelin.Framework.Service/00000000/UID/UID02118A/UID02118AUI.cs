@@ -59,7 +59,7 @@ namespace Ixlelin.UserPanel
                     _XEventArgs.Data["LOOKUP_DATA"] = _UID02118AV.ZZLookup;
                     _XEventArgs.Data["LOOKUP_COLUMN_NAME"] = "PROJ_NO";
                     _UID02118AV.ZZPanels["UID02118A", "lookup"] = _UID02118AV.ZZLookup;
-                    _UID02118AV.ZZPanels["UID02118A", "column"] = _UID02118AV.ZZLookup;
+                    _UID02118AV.ZZPanels["UID02118A", "column"] = "PROJ_NO";
                 }
             }
             else if (cDefined_Code == "PICKUP")
