@@ -49,7 +49,7 @@ namespace Ixlelin.UserPanel
     private WebHideBox objDATA_VFS_UXDIR_CODE = new WebHideBox();
     private WebCaption	objPROJTBM_XUID_CODE = new WebCaption();
 
-    private List<AComponent> _ZZCDFElect = new List<AComponent>();
+    private List<AComponent> _ZZCDFComponents = new List<AComponent>();
  
     public List<LogisticException> Exceptions = new List<LogisticException>();
     
@@ -269,7 +269,7 @@ namespace Ixlelin.UserPanel
 				objX.NEW_LINE = true;
 				objX.NEW_CELL = true;
 				objX.LINE_REVEAL = false;				
-				_ZZCDFElect.Add(objX);
+				_ZZCDFComponents.Add(objX);
 				oXForm.AddObject(objX);
       }
 			
@@ -387,24 +387,24 @@ namespace Ixlelin.UserPanel
       objWebBTNS = objToolBar.XWebBTNS;
       
         
-      ZZBTNS objPushBotton = new ZZBTNS();
-      objPushBotton.BTNS_CODE = "UID02118A_FUNS;Basic_VFS";			
-      objPushBotton.UID_CODE = UID_CODE;
-      objPushBotton.BTN_CLASS_CODE = "FUNS";
-      objPushBotton.Trans = Trans;
-      objPushBotton.DATA_STATUS_CODE = _UID02118AEntity.DATA_STATUS_CODE;		
+      ZZBTNS objPushButton = new ZZBTNS();
+      objPushButton.BTNS_CODE = "UID02118A_FUNS;Basic_VFS";			
+      objPushButton.UID_CODE = UID_CODE;
+      objPushButton.BTN_CLASS_CODE = "FUNS";
+      objPushButton.Trans = Trans;
+      objPushButton.DATA_STATUS_CODE = _UID02118AEntity.DATA_STATUS_CODE;		
 
-      objPushBotton.Process();
+      objPushButton.Process();
         
-      ZZBTNS objPrintBotton = new ZZBTNS();
-      objPrintBotton.BTNS_CODE = "ADVANCE;UID02118A";			
-      objPrintBotton.UID_CODE = UID_CODE;
-      objPrintBotton.BTN_CLASS_CODE = "PRINT";
-      objPrintBotton.VIEW_STAGEU_CODE = ZZVIEW_STAGEU_CODE;
-      objPrintBotton.Trans = Trans;
-      objPrintBotton.DATA_STATUS_CODE = _UID02118AEntity.DATA_STATUS_CODE;		
+      ZZBTNS objPrintButton = new ZZBTNS();
+      objPrintButton.BTNS_CODE = "ADVANCE;UID02118A";			
+      objPrintButton.UID_CODE = UID_CODE;
+      objPrintButton.BTN_CLASS_CODE = "PRINT";
+      objPrintButton.VIEW_STAGEU_CODE = ZZVIEW_STAGEU_CODE;
+      objPrintButton.Trans = Trans;
+      objPrintButton.DATA_STATUS_CODE = _UID02118AEntity.DATA_STATUS_CODE;		
 
-      objPrintBotton.Process();
+      objPrintButton.Process();
 
       oWindow.AddToolBar(objWebBTNS);			
       

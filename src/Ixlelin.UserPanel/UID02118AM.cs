@@ -75,9 +75,9 @@ namespace Ixlelin.UserPanel
         {
             List<UID02118AE> _Entitys1 = new List<UID02118AE>();
 
-            foreach (UID02118AE m_TionAE in _Entitys)
+            foreach (UID02118AE m_UID02118AE in _Entitys)
             {
-                _Entitys1.Add(Verify(m_TionAE));
+                _Entitys1.Add(Verify(m_UID02118AE));
             }
 
             return _Entitys1;
@@ -95,9 +95,9 @@ namespace Ixlelin.UserPanel
         {
             List<UID02118AE> _Entitys1 = new List<UID02118AE>();
 
-            foreach (UID02118AE m_TionAE in _Entitys)
+            foreach (UID02118AE m_UID02118AE in _Entitys)
             {
-                _Entitys1.Add(Default(m_TionAE));
+                _Entitys1.Add(Default(m_UID02118AE));
             }
 
             return _Entitys1;
@@ -309,39 +309,39 @@ namespace Ixlelin.UserPanel
             //-------------------------------------------------------------
             _DataPermission.AccessCondition(objCondition);
 
-            List<PROJTBMEntity> m_TionEntitys = Trans.RetrieveEntitys<PROJTBMEntity>(objRetrieveEntity);
+            List<PROJTBMEntity> m_PROJTBMEntitys = Trans.RetrieveEntitys<PROJTBMEntity>(objRetrieveEntity);
 
-            ZZTrace.Debug(ZFILE_NAME, "...123456...[" + m_TionEntitys.Count);
+            ZZTrace.Debug(ZFILE_NAME, "...123456...[" + m_PROJTBMEntitys.Count);
 
             //-------------------------------------------------------------
             // "NEXT", "PREV" 조회 요차 후 문제점 해결위한 코드
             //-------------------------------------------------------------
-            if (m_TionEntitys.Count == 0 && objEventArgs.UDEF_CODE == "NEXT")
+            if (m_PROJTBMEntitys.Count == 0 && objEventArgs.UDEF_CODE == "NEXT")
             {
                 _Entity.Exceptions.Add(new LogisticException("PROJ_NO", "DataEOF", "DataEOF"));
                 return _Entity;
             }
-            else if (m_TionEntitys.Count == 0 && objEventArgs.UDEF_CODE == "PREV")
+            else if (m_PROJTBMEntitys.Count == 0 && objEventArgs.UDEF_CODE == "PREV")
             {
                 _Entity.Exceptions.Add(new LogisticException("PROJ_NO", "DataBOF", "DataBOF"));
                 return _Entity;
             }
-            else if (m_TionEntitys.Count == 0 && (objEventArgs.UDEF_CODE == "FIRST" || objEventArgs.UDEF_CODE == "LAST"))
+            else if (m_PROJTBMEntitys.Count == 0 && (objEventArgs.UDEF_CODE == "FIRST" || objEventArgs.UDEF_CODE == "LAST"))
             {
                 _Entity.Exceptions.Add(new LogisticException("PROJ_NO", "DataBlank", "DataBlank"));
                 return _Entity;
             }
-            else if (m_TionEntitys.Count == 0 && objEventArgs.UDEF_CODE == "LOOKUP")
+            else if (m_PROJTBMEntitys.Count == 0 && objEventArgs.UDEF_CODE == "LOOKUP")
             {
 
             }
-            else if (m_TionEntitys.Count == 0 && objEventArgs.UDEF_CODE == "ACTIVETAB")//화면 강제이동 시 값 넘기도록
+            else if (m_PROJTBMEntitys.Count == 0 && objEventArgs.UDEF_CODE == "ACTIVETAB")//화면 강제이동 시 값 넘기도록
             {
 
             }
             else
             {
-                if (m_TionEntitys.Count == 0)
+                if (m_PROJTBMEntitys.Count == 0)
                 {
                     //메뉴호출 
                     if (objEventArgs.UDEF_CODE == "CANCEL")
@@ -352,22 +352,22 @@ namespace Ixlelin.UserPanel
                 }
                 else
                 {
-                    PROJTBMEntity m_TionEntity = m_TionEntitys[0];
+                    PROJTBMEntity m_PROJTBMEntity = m_PROJTBMEntitys[0];
 
                     Dot.StreamObject.ZZTrace.IXLELIN_DEBUG_LOG = true;
 
-                    _Entity.PROJ_NO = m_TionEntity.PROJ_NO;
-                    _Entity.PROJ_NAME01 = m_TionEntity.PROJ_NAME01;
-                    _Entity.UZADD_DATE = _Convert.ToDateTimeString(m_TionEntity.ZADD_DATE);
-                    _Entity.UZADD_USER = m_TionEntity.ZADD_USER;
-                    _Entity.UZCHG_DATE = _Convert.ToDateTimeString(m_TionEntity.ZCHG_DATE);
-                    _Entity.UZCHG_USER = m_TionEntity.ZCHG_USER;
-                    _Entity.USECURITY_CODE1 = m_TionEntity.ZSECURITY_CODE1;
-                    _Entity.USECURITY_CODE2 = m_TionEntity.ZSECURITY_CODE2;
-                    _Entity.USECURITY_CODE3 = m_TionEntity.ZSECURITY_CODE3;
-                    _Entity.USECURITY_CODE4 = m_TionEntity.ZSECURITY_CODE4;
-                    _Entity.USECURITY_CODE5 = m_TionEntity.ZSECURITY_CODE5;
-                    _Entity.USECURITY_CODE6 = m_TionEntity.ZSECURITY_CODE6;
+                    _Entity.PROJ_NO = m_PROJTBMEntity.PROJ_NO;
+                    _Entity.PROJ_NAME01 = m_PROJTBMEntity.PROJ_NAME01;
+                    _Entity.UZADD_DATE = _Convert.ToDateTimeString(m_PROJTBMEntity.ZADD_DATE);
+                    _Entity.UZADD_USER = m_PROJTBMEntity.ZADD_USER;
+                    _Entity.UZCHG_DATE = _Convert.ToDateTimeString(m_PROJTBMEntity.ZCHG_DATE);
+                    _Entity.UZCHG_USER = m_PROJTBMEntity.ZCHG_USER;
+                    _Entity.USECURITY_CODE1 = m_PROJTBMEntity.ZSECURITY_CODE1;
+                    _Entity.USECURITY_CODE2 = m_PROJTBMEntity.ZSECURITY_CODE2;
+                    _Entity.USECURITY_CODE3 = m_PROJTBMEntity.ZSECURITY_CODE3;
+                    _Entity.USECURITY_CODE4 = m_PROJTBMEntity.ZSECURITY_CODE4;
+                    _Entity.USECURITY_CODE5 = m_PROJTBMEntity.ZSECURITY_CODE5;
+                    _Entity.USECURITY_CODE6 = m_PROJTBMEntity.ZSECURITY_CODE6;
                     _Entity.DATA_STATUS_CODE = "Verified";
                 }
                  
@@ -393,49 +393,49 @@ namespace Ixlelin.UserPanel
                 return _Entity;
             }
 
-            PROJTBMEntity m_TionEntity = new PROJTBMEntity();
+            PROJTBMEntity m_PROJTBMEntity = new PROJTBMEntity();
 
             ZZHDKeyLib objZZHDKeyLib = new ZZHDKeyLib();
             objZZHDKeyLib.Trans = Trans;
 
-            m_TionEntity.PROJ_NO = _Entity.PROJ_NO;
-            Trans.RetrieveEntity(m_TionEntity);
+            m_PROJTBMEntity.PROJ_NO = _Entity.PROJ_NO;
+            Trans.RetrieveEntity(m_PROJTBMEntity);
 
-            if (m_TionEntity.Verified)
+            if (m_PROJTBMEntity.Verified)
             {
                 _Entity.Exceptions.Add(new LogisticException("PROJ_NO", "DataExist", _Entity.PROJ_NO));
                 return _Entity;
             }
 
-            m_TionEntity.ZADD_DATE = DateTime.Now;
-            m_TionEntity.ZADD_USER = ZZLOGON_ID;
+            m_PROJTBMEntity.ZADD_DATE = DateTime.Now;
+            m_PROJTBMEntity.ZADD_USER = ZZLOGON_ID;
 
             _DataPermission.TABLE_NAME = "PROJTBM";
             _DataPermission.DataAccessRight();
 
-            m_TionEntity.ZSECURITY_CODE1 = _DataPermission.ACCESS_AUTH.getValue("SECURITY_CODE1");
-            m_TionEntity.ZSECURITY_CODE2 = _DataPermission.ACCESS_AUTH.getValue("SECURITY_CODE2");
-            m_TionEntity.ZSECURITY_CODE3 = _DataPermission.ACCESS_AUTH.getValue("SECURITY_CODE3");
-            m_TionEntity.ZSECURITY_CODE4 = _DataPermission.ACCESS_AUTH.getValue("SECURITY_CODE4");
-            m_TionEntity.ZSECURITY_CODE5 = _DataPermission.ACCESS_AUTH.getValue("SECURITY_CODE5");
-            m_TionEntity.ZSECURITY_CODE6 = _DataPermission.ACCESS_AUTH.getValue("SECURITY_CODE6");
-            m_TionEntity.ZSECURITY_RIGHT = _DataPermission.ACCESS_AUTH.getInteger("SECURITY_RIGHT");
+            m_PROJTBMEntity.ZSECURITY_CODE1 = _DataPermission.ACCESS_AUTH.getValue("SECURITY_CODE1");
+            m_PROJTBMEntity.ZSECURITY_CODE2 = _DataPermission.ACCESS_AUTH.getValue("SECURITY_CODE2");
+            m_PROJTBMEntity.ZSECURITY_CODE3 = _DataPermission.ACCESS_AUTH.getValue("SECURITY_CODE3");
+            m_PROJTBMEntity.ZSECURITY_CODE4 = _DataPermission.ACCESS_AUTH.getValue("SECURITY_CODE4");
+            m_PROJTBMEntity.ZSECURITY_CODE5 = _DataPermission.ACCESS_AUTH.getValue("SECURITY_CODE5");
+            m_PROJTBMEntity.ZSECURITY_CODE6 = _DataPermission.ACCESS_AUTH.getValue("SECURITY_CODE6");
+            m_PROJTBMEntity.ZSECURITY_RIGHT = _DataPermission.ACCESS_AUTH.getInteger("SECURITY_RIGHT");
  
-            _Entity.UZADD_DATE = _Convert.ToDateTimeString(m_TionEntity.ZADD_DATE);
-            _Entity.UZADD_USER = m_TionEntity.ZADD_USER;
-            _Entity.UZCHG_DATE = _Convert.ToDateTimeString(m_TionEntity.ZCHG_DATE);
-            _Entity.UZCHG_USER = m_TionEntity.ZCHG_USER;
-            _Entity.USECURITY_CODE1 = m_TionEntity.ZSECURITY_CODE1;
-            _Entity.USECURITY_CODE2 = m_TionEntity.ZSECURITY_CODE2;
-            _Entity.USECURITY_CODE3 = m_TionEntity.ZSECURITY_CODE3;
-            _Entity.USECURITY_CODE4 = m_TionEntity.ZSECURITY_CODE4;
-            _Entity.USECURITY_CODE5 = m_TionEntity.ZSECURITY_CODE5;
-            _Entity.USECURITY_CODE6 = m_TionEntity.ZSECURITY_CODE6;
+            _Entity.UZADD_DATE = _Convert.ToDateTimeString(m_PROJTBMEntity.ZADD_DATE);
+            _Entity.UZADD_USER = m_PROJTBMEntity.ZADD_USER;
+            _Entity.UZCHG_DATE = _Convert.ToDateTimeString(m_PROJTBMEntity.ZCHG_DATE);
+            _Entity.UZCHG_USER = m_PROJTBMEntity.ZCHG_USER;
+            _Entity.USECURITY_CODE1 = m_PROJTBMEntity.ZSECURITY_CODE1;
+            _Entity.USECURITY_CODE2 = m_PROJTBMEntity.ZSECURITY_CODE2;
+            _Entity.USECURITY_CODE3 = m_PROJTBMEntity.ZSECURITY_CODE3;
+            _Entity.USECURITY_CODE4 = m_PROJTBMEntity.ZSECURITY_CODE4;
+            _Entity.USECURITY_CODE5 = m_PROJTBMEntity.ZSECURITY_CODE5;
+            _Entity.USECURITY_CODE6 = m_PROJTBMEntity.ZSECURITY_CODE6;
 
-            m_TionEntity.PROJ_NO = _Entity.PROJ_NO;  
-            m_TionEntity.PROJ_NAME01 = _Entity.PROJ_NAME01;
+            m_PROJTBMEntity.PROJ_NO = _Entity.PROJ_NO;  
+            m_PROJTBMEntity.PROJ_NAME01 = _Entity.PROJ_NAME01;
 
-            Trans.SaveChanges(m_TionEntity);
+            Trans.SaveChanges(m_PROJTBMEntity);
             _Entity.DATA_STATUS_CODE = "Verified";
             return _Entity;
         }
@@ -479,29 +479,29 @@ namespace Ixlelin.UserPanel
 
             if (objEntityObject != null)
             {
-                PROJTBMEntity m_TionEntity = (PROJTBMEntity)objEntityObject;
+                PROJTBMEntity m_PROJTBMEntity = (PROJTBMEntity)objEntityObject;
 
-                if (m_TionEntity.Verified)
+                if (m_PROJTBMEntity.Verified)
                 {
-                    m_TionEntity.ZCHG_DATE = DateTime.Now;
-                    m_TionEntity.ZCHG_USER = ZZLOGON_ID;
+                    m_PROJTBMEntity.ZCHG_DATE = DateTime.Now;
+                    m_PROJTBMEntity.ZCHG_USER = ZZLOGON_ID;
 
-                    m_TionEntity.PROJ_NO = _Entity.PROJ_NO;
+                    m_PROJTBMEntity.PROJ_NO = _Entity.PROJ_NO;
 
-                    m_TionEntity.PROJ_NAME01 = _Entity.PROJ_NAME01;
+                    m_PROJTBMEntity.PROJ_NAME01 = _Entity.PROJ_NAME01;
 
-                    Trans.SaveChanges(m_TionEntity);
+                    Trans.SaveChanges(m_PROJTBMEntity);
 
-                    _Entity.UZADD_DATE = _Convert.ToDateTimeString(m_TionEntity.ZADD_DATE);
-                    _Entity.UZADD_USER = m_TionEntity.ZADD_USER;
-                    _Entity.UZCHG_DATE = _Convert.ToDateTimeString(m_TionEntity.ZCHG_DATE);
-                    _Entity.UZCHG_USER = m_TionEntity.ZCHG_USER;
-                    _Entity.USECURITY_CODE1 = m_TionEntity.ZSECURITY_CODE1;
-                    _Entity.USECURITY_CODE2 = m_TionEntity.ZSECURITY_CODE2;
-                    _Entity.USECURITY_CODE3 = m_TionEntity.ZSECURITY_CODE3;
-                    _Entity.USECURITY_CODE4 = m_TionEntity.ZSECURITY_CODE4;
-                    _Entity.USECURITY_CODE5 = m_TionEntity.ZSECURITY_CODE5;
-                    _Entity.USECURITY_CODE6 = m_TionEntity.ZSECURITY_CODE6;
+                    _Entity.UZADD_DATE = _Convert.ToDateTimeString(m_PROJTBMEntity.ZADD_DATE);
+                    _Entity.UZADD_USER = m_PROJTBMEntity.ZADD_USER;
+                    _Entity.UZCHG_DATE = _Convert.ToDateTimeString(m_PROJTBMEntity.ZCHG_DATE);
+                    _Entity.UZCHG_USER = m_PROJTBMEntity.ZCHG_USER;
+                    _Entity.USECURITY_CODE1 = m_PROJTBMEntity.ZSECURITY_CODE1;
+                    _Entity.USECURITY_CODE2 = m_PROJTBMEntity.ZSECURITY_CODE2;
+                    _Entity.USECURITY_CODE3 = m_PROJTBMEntity.ZSECURITY_CODE3;
+                    _Entity.USECURITY_CODE4 = m_PROJTBMEntity.ZSECURITY_CODE4;
+                    _Entity.USECURITY_CODE5 = m_PROJTBMEntity.ZSECURITY_CODE5;
+                    _Entity.USECURITY_CODE6 = m_PROJTBMEntity.ZSECURITY_CODE6;
                     _Entity.DATA_STATUS_CODE = "Verified";
                 }
                 else
