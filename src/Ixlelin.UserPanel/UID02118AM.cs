@@ -177,10 +177,9 @@ namespace Ixlelin.UserPanel
             //-----------------------------------------------------
             // 얻어진 DataSet를 전달할 수 있게 처리를 함.
             //-----------------------------------------------------
-            UID02118AE pEntity = _Entity;
-            pEntity.Wxf = x;
+            _Entity.Wxf = x;
 
-            return pEntity;
+            return _Entity;
         }
 
         public UID02118AE Retrieves(XEventArgs objEventArgs, UID02118AE _Entity)
@@ -190,8 +189,6 @@ namespace Ixlelin.UserPanel
                 _Entity.Exceptions.Add(new LogisticException("UID02118A", "NotAccessRight", ""));
                 return _Entity;
             }
-
-            List<UID02118AE> UID02118AEs = new List<UID02118AE>();
 
             CriteriaRetrieve objRetrieveEntity = new CriteriaRetrieve(typeof(PROJTBMEntity));
             objRetrieveEntity.Top = objEventArgs.Top;

@@ -248,7 +248,6 @@ namespace Ixlelin.UserPanel
         {
             _UID02118AV.OnInit(objHttpContext);
             base.DbName = _UID02118AV.DbName;
-            base.DbName = _UID02118AV.DbName;
             base.ZZEventArgs = _UID02118AV.ZZEventArgs;
             base.ZZVIEW_STATUS_CODE = _UID02118AV.ZZVIEW_STATUS_CODE;
             _UID02118AM.ZZLOGON_ID = _UID02118AV.ZZLOGON_ID;
